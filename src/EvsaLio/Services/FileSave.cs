@@ -32,11 +32,11 @@ namespace EvsaLio.Services
                 result.Result = null;
                 return result;
             }
-            else if (!directoryPath.EndsWith("\\"))
+            else if (!directoryPath.EndsWith(Path.DirectorySeparatorChar))
             {
-                directoryPath += "\\";
+                directoryPath += Path.DirectorySeparatorChar;
             }
-            directoryPath = directoryPath + myFile.mySerial + "\\"; //last slash needed
+            directoryPath = directoryPath + myFile.mySerial + Path.DirectorySeparatorChar; //last slash needed
 
             try
             {
