@@ -29,8 +29,9 @@ namespace EvsaLio.Tests
         {
             var response = await client.PostAsJsonAsync("/api/FileManagement/SaveFileAsync",
                 new myFileDATA { mySerial = serial, myFileName = name, MyFileContent = content });
-            response.EnsureSuccessStatusCode();
-            return (await response.Content.ReadFromJsonAsync<ServiceResponse<string>>())!;
+            var result = (await response.Content.ReadFromJsonAsync<ServiceResponse<string>>())!;
+            Assert.Equal(result.StatusCode, response.StatusCode);
+            return result;
         }
 
         [Fact]
@@ -71,6 +72,10 @@ namespace EvsaLio.Tests
             var badContent = await SaveAsync(client, "A1", "x.txt", "not base64!");
             Assert.False(badContent.IsSuccess);
             Assert.Equal(HttpStatusCode.BadRequest, badContent.StatusCode);
+
+            var outside = await SaveAsync(client, "..", Path.GetFileName(_directoryPath) + ".txt", "aGVsbG8=");
+            Assert.False(outside.IsSuccess);
+            Assert.False(File.Exists(_directoryPath + ".txt"));
 
             var noSetting = await SaveAsync(CreateClient(null), "A1", "x.txt", "aGVsbG8=");
             Assert.False(noSetting.IsSuccess);

@@ -22,10 +22,10 @@ namespace EvsaLio.Controllers
         [ProducesResponseType(200)]
         [ProducesResponseType(400)]
         [ProducesResponseType(500)]        
-        public async Task<ServiceResponse<string>> SaveFileAsync([Required][FromBody] myFileDATA myFile)
+        public async Task<ActionResult<ServiceResponse<string>>> SaveFileAsync([Required][FromBody] myFileDATA myFile)
         {
             var response = await _fileSave.SaveFileAsync(myFile);
-            return response;
+            return StatusCode((int)response.StatusCode, response);
         }
     }
 }

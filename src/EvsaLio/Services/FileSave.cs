@@ -36,10 +36,22 @@ namespace EvsaLio.Services
             {
                 directoryPath += Path.DirectorySeparatorChar;
             }
+            var rootPath = Path.GetFullPath(directoryPath);
             directoryPath = directoryPath + myFile.mySerial + Path.DirectorySeparatorChar; //last slash needed
 
             try
             {
+                // Keep the serial's folder and the file inside the configured directory
+                var serialPath = Path.GetFullPath(directoryPath);
+                if (!serialPath.StartsWith(rootPath, StringComparison.Ordinal) || !Path.GetFullPath(directoryPath + myFile.myFileName).StartsWith(serialPath, StringComparison.Ordinal))
+                {
+                    result.IsSuccess = false;
+                    result.Message = "mySerial and myFileName must stay inside DirectoryPath.";
+                    result.StatusCode = HttpStatusCode.BadRequest;
+                    result.Result = null;
+                    return result;
+                }
+
                 // Ensure directory exists
                 if (!Directory.Exists(directoryPath))
                     Directory.CreateDirectory(directoryPath);
